@@ -57,5 +57,28 @@ namespace Obtaza.aiMathPlus
 			DIndex = 0;
 			DecimateCount = 0;
 		}
+
+		/// <summary>
+		/// Runs the X.Length samples of X through the filter into the start of Y, which needs room for X.Length, and returns
+		/// how many points were written: every DecimationFactor-th when DataDecimation is true, else all. History and phase carry over until Reset.
+		/// </summary>
+		public unsafe int FIRTimeResponse(float[] X, float[] Y, bool DataDecimation)
+		{
+			fixed (float* x = X, y = Y)
+			fixed (double* h = H, d = D)
+			fixed (int* index = &DIndex, count = &DecimateCount)
+			{
+				return MathKernels.FIRTimeResponseFloat(x, X.Length, y, DataDecimation ? DecimationFactor : 1, h, d, H.Length, index, count);
+			}
+		}
+
+		/// <summary>
+		/// Reads the numbers of an ascii file, separated by white space or commas with '.' as the decimal point, in file order.
+		/// </summary>
+		public static double[] GetFIRFilterTaps(string FileName)
+		{
+			string[] fields = System.IO.File.ReadAllText(FileName).Replace(',', ' ').Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+			return System.Array.ConvertAll(fields, field => double.Parse(field, System.Globalization.CultureInfo.InvariantCulture));
+		}
 	}
 }

@@ -43,5 +43,53 @@ namespace Obtaza.aiMathPlus
 				D[index] = 0.0;
 			}
 		}
+
+		/// <summary>
+		/// Runs the X.Length samples of X into Y through the biquads; the history carries over between calls until Reset.
+		/// </summary>
+		public unsafe void IIRTimeResponse(double[] X, double[] Y)
+		{
+			fixed (double* x = X, y = Y, c = C, d = D)
+			{
+				MathKernels.IIRTimeResponse(x, X.Length, y, c, d, BQCount);
+			}
+		}
+
+		/// <summary>
+		/// Same as the double version for float samples.
+		/// </summary>
+		public unsafe void IIRTimeResponse(float[] X, float[] Y)
+		{
+			fixed (float* x = X, y = Y)
+			fixed (double* c = C, d = D)
+			{
+				MathKernels.IIRTimeResponseFloat(x, X.Length, y, c, d, BQCount);
+			}
+		}
+
+		/// <summary>
+		/// Reads a sos matrix of BQCount rows b0 b1 b2 a0 a1 a2 from an ascii file into C, laid out a2, b2, a1, b1, b0 per
+		/// section over its a0, with Gain on the first section's numerator. Throws FormatException unless the count is a multiple of six.
+		/// </summary>
+		public static void GetIIRFilterSos(string FileName, double Gain, ref short BQCount, ref double[] C)
+		{
+			double[] sos = FIRCalculator.GetFIRFilterTaps(FileName);
+			if (sos.Length % 6 != 0)
+			{
+				throw new System.FormatException("A sos file holds six numbers per section.");
+			}
+			BQCount = (short)(sos.Length / 6);
+			C = new double[5 * BQCount];
+			for (int section = 0; section < BQCount; section++)
+			{
+				int row = section * 6;
+				double a0 = sos[row + 3], numerator = (section == 0 ? Gain : 1.0) / a0;
+				C[section * 5] = sos[row + 5] / a0;
+				C[section * 5 + 1] = sos[row + 2] * numerator;
+				C[section * 5 + 2] = sos[row + 4] / a0;
+				C[section * 5 + 3] = sos[row + 1] * numerator;
+				C[section * 5 + 4] = sos[row] * numerator;
+			}
+		}
 	}
 }
