@@ -1,5 +1,4 @@
 using System.Security;
-using System.Runtime.CompilerServices;
 
 internal class MathKernels
 {

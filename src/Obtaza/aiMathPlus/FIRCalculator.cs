@@ -49,8 +49,7 @@ namespace Obtaza.aiMathPlus
 		{
 			// Zeroing the history, the ring position and the decimation count together makes the
 			// next call behave like a freshly constructed filter with the same taps.
-			int length = D.Length;
-			for (int index = 0; index < length; index++)
+			for (int index = 0; index < D.Length; index++)
 			{
 				D[index] = 0.0;
 			}

@@ -25,10 +25,9 @@ namespace Obtaza.aiMathPlus
 			// Each biquad uses five coefficients, so C must hold at least 5*BQCount values.
 			this.BQCount = BQCount;
 			this.C = (double[])C.Clone();
-			int num = BQCount * 5;
 			// The time-response routine reads only two state values per section from D. Sizing it
 			// at five per section leaves room for that, and Reset clears the whole array.
-			D = new double[num];
+			D = new double[BQCount * 5];
 		}
 
 		/// <summary>
